@@ -1,0 +1,32 @@
+using Android.App;
+using Android.OS;
+
+namespace Evsator.Activities {
+    /// <summary>
+    /// Wraps the platform vibrator so activities can vibrate without calling Android APIs directly.
+    /// </summary>
+    public class AndroidVibratorService : IVibratorService
+    {
+        private readonly Vibrator vibrator;
+
+        public AndroidVibratorService() : this((Vibrator) Application.Context.GetSystemService("vibrator")) {
+        }
+
+        public AndroidVibratorService( Vibrator vibrator) {
+            this.vibrator = vibrator;
+        }
+
+        public void Vibrate(long milliseconds)
+        {
+            // Below Android O only the millisecond overload exists; from O onward a one-shot
+            // VibrationEffect is used.
+            if((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.O) {
+                vibrator.Vibrate(milliseconds);
+            }
+            else {
+                // An amplitude of -1 asks for the device's default strength.
+                vibrator.Vibrate(VibrationEffect.CreateOneShot(milliseconds, -1));
+            }
+        }
+    }
+}

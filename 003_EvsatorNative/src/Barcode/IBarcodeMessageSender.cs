@@ -1,0 +1,10 @@
+namespace Evsator.Native.Barcode
+{
+    /// <summary>
+    /// Publishes a barcode result.
+    /// </summary>
+    public interface IBarcodeMessageSender
+    {
+        void Send(BarcodeMessage message);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Evsator.Native.Printing
+{
+    public class PrinterSettingKeys
+    {
+        public const string Address = "printerMacAddress";
+    }
+}

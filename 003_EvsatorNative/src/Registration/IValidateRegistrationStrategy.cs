@@ -1,0 +1,10 @@
+namespace Evsator.Native.Registration
+{
+    /// <summary>
+    /// Returns the registration state of the device.
+    /// </summary>
+    public interface IValidateRegistrationStrategy
+    {
+        RegistrationStatus Validate();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Evsator.Native.Registration
+{
+    public class ValidateRegistrationV3 : IValidateRegistrationStrategy
+    {
+        public RegistrationStatus Validate()
+        {
+            return RegistrationStatus.RequiresUpdate;
+        }
+    }
+}
