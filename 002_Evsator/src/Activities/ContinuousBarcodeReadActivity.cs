@@ -48,7 +48,7 @@ namespace Evsator.Activities
                 // The toast and the sound are moved onto the UI thread.
                 RunOnUiThread(() => {
                     MakeToast("Warning" + System.Environment.NewLine + "Item not found", _warningColor, _resourceString.FontAwesomeWarning);
-                    _audioPlayer.Play(AudioTrack.Ni);
+                    _audioPlayer.Play(AudioTrack.NotFound);
                 });
                 return;
             }

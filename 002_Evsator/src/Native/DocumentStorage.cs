@@ -7,7 +7,7 @@ namespace Evsator.Native
     /// A singleton, so the images directory is looked up once and FilePath stays fixed for the
     /// app's lifetime.
     /// </summary>
-    [Component(typeof(IDocumentStorage), Lifetime = ComponentLifetime.Singleton)]
+    [Component(typeof(IDocumentStorage), Lifetime = ComponentLifetime.SingleInstance)]
     public class DocumentStorage : IDocumentStorage
     {
         private readonly IContextWrapper _contextWrapper;

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Net;
-using Evsator.Native.Threading;
 
 namespace Evsator.Native.Packaging
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Evsator.Native.Settings;
-using static Evsator.Native.Settings.SettingsKeys;
 
 namespace Evsator.Native.Registration {
   public class VersionCommand {

@@ -10,7 +10,7 @@ namespace Evsator.Native.Location
     /// A singleton that pushes each GPS fix to the page through ILocationMessage.
     /// </summary>
     [Service(Name = ".LocationService", Exported = false)]
-    [Component(typeof(ILocationService), Lifetime = ComponentLifetime.Singleton)]
+    [Component(typeof(ILocationService), Lifetime = ComponentLifetime.SingleInstance)]
     public class LocationService : ILocationService
     {
         private readonly ILocationMessage _locationMessage;

@@ -11,7 +11,7 @@ namespace Evsator.Native.Printing.Zebra
     /// Each print reads the printer MAC address from user settings, so changing that setting takes
     /// effect on the next print.
     /// </summary>
-    [Component(typeof(IPrinter), Lifetime = ComponentLifetime.Singleton)]
+    [Component(typeof(IPrinter), Lifetime = ComponentLifetime.SingleInstance)]
     public class ZebraPrinter : IPrinter
     {
         private readonly IUserSettings _userSettings;

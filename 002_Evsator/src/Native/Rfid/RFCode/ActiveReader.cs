@@ -9,7 +9,7 @@ namespace Evsator.Native.Rfid.RFCode
     /// A singleton that talks to an RFCode reader over one Bluetooth socket and streams tag reads
     /// into the message processor.
     /// </summary>
-    [Component(typeof(IActiveReader), Lifetime = ComponentLifetime.Singleton)]
+    [Component(typeof(IActiveReader), Lifetime = ComponentLifetime.SingleInstance)]
     public class ActiveReader : IActiveReader
     {
         /// <summary>

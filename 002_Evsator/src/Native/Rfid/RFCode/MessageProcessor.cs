@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
-using Evsator.Native.Rfid.Messages;
 using Evsator.Native.Rfid;
 using Evsator.Native;
 
@@ -101,7 +100,7 @@ namespace Evsator.Native.Rfid.RFCode
         private static TagReadMessageData CreateTagReadMessage(string tagNumber, string rssi)
         {
             // The reader reports signal strength without a sign, so "S45" becomes an RSSI of -45.
-            return new TagReadMessageData { Id = tagNumber, Rssi = -int.Parse(rssi), TagType = TagType.RfCode };
+            return new TagReadMessageData { Id = tagNumber, Rssi = -int.Parse(rssi), TagType = TagType.Active };
         }
 
         private void SendMessageCache()
