@@ -239,7 +239,9 @@ namespace Android.Bluetooth
             {
                 lock (_bytes)
                 {
+                    Interlocked.Increment(ref AndroidHost.DeviceReads);
                     while (_bytes.Count == 0 && _socket.IsConnected) Monitor.Wait(_bytes);
+                    Interlocked.Decrement(ref AndroidHost.DeviceReads);
                     if (!_socket.IsConnected) throw new Java.IO.IOException("socket closed");
                     var read = 0;
                     while (read < count && _bytes.Count > 0) buffer[offset + read++] = _bytes.Dequeue();

@@ -2,11 +2,12 @@ using System.Collections.Generic;
 using Evsator.Native.Settings;
 
 namespace Evsator.Native.Registration {
-  public class VersionCommand {
+  public class VersionCommand : INativeCommand {
     private readonly IInternalSettings _settings;
 
     public string Handle { get; private set; }
     public IReadOnlyDictionary<string, string> Parameters { get; private set; }
+    public object State { get; private set; }
 
     public VersionCommand(IInternalSettings settings) {
       _settings = settings;
@@ -24,5 +25,7 @@ namespace Evsator.Native.Registration {
     public object Execute() {
       return _settings.GetValue(SettingsKey.Version);
     }
+
+    void INativeCommand.Execute() => State = Execute();
   }
 }

@@ -24,6 +24,7 @@ namespace Android.Host
         private static Thread _mainThread;
         private static bool _inputEnded;
         private static int _pending;
+        internal static int DeviceReads;
         private static Type _resource;
 
         internal static readonly List<Activity> Activities = new List<Activity>();
@@ -85,16 +86,29 @@ namespace Android.Host
                 WaitIdle();
                 Post(() => ConsoleCommands.Execute(command));
             }
+            WaitIdle();
             Post(() => _inputEnded = true);
         }
 
         /// <summary>
-        /// A user acts on what the screen shows, so each line waits until the main thread has
-        /// nothing left to do.
+        /// A user acts on what the screen shows, so each line waits, for ten seconds at the most,
+        /// until the main thread has nothing left to do and no background work runs, but for
+        /// reads that wait for a device.
         /// </summary>
         private static void WaitIdle()
         {
-            while (Interlocked.CompareExchange(ref _pending, 0, 0) > 0) Thread.Sleep(10);
+            var until = DateTime.UtcNow.AddSeconds(10);
+            while (DateTime.UtcNow < until && (Volatile.Read(ref _pending) > 0 || BackgroundBusy)) Thread.Sleep(10);
+        }
+
+        private static bool BackgroundBusy
+        {
+            get
+            {
+                ThreadPool.GetMaxThreads(out var max, out _);
+                ThreadPool.GetAvailableThreads(out var available, out _);
+                return ThreadPool.PendingWorkItemCount > 0 || max - available > Volatile.Read(ref DeviceReads);
+            }
         }
 
         private static void MainLoop()
@@ -266,6 +280,10 @@ namespace Android.Host
             }
         }
 
-        internal static WebView FrontWebView => Descendants(Front?.ContentView).OfType<WebView>().FirstOrDefault();
+        /// <summary>
+        /// The page the user sees: a screen without a web view (a translucent one) leaves the page
+        /// below it in view.
+        /// </summary>
+        internal static WebView FrontWebView => Activities.AsEnumerable().Reverse().Select(a => Descendants(a.ContentView).OfType<WebView>().FirstOrDefault()).FirstOrDefault(w => w != null);
     }
 }

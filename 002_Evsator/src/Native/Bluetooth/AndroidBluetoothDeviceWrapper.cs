@@ -15,5 +15,10 @@ namespace Evsator.Native.Bluetooth
         public string Name => _innerDevice.Name;
 
         public string Address => _innerDevice.Address;
+
+        public global::Android.Bluetooth.BluetoothSocket CreateRfcommSocketToServiceRecord(Java.Util.UUID uuid)
+        {
+            return _innerDevice.CreateRfcommSocketToServiceRecord(uuid);
+        }
     }
 }
