@@ -1,5 +1,5 @@
-// Stand-in for Android.OS, Android.Net, Android.Provider and Android.Runtime (Mono.Android): the
-// main looper's handler, bundles, the build version, the vibrator, external storage and file uris.
+// Stand-in for Android.OS, .Net, .Provider, .Runtime and .Media (Mono.Android): the
+// main looper's handler, bundles, the build version, the vibrator, external storage, file uris and tones.
 using System;
 using System.Collections.Generic;
 using Android.Host;
@@ -93,6 +93,32 @@ namespace Android.Runtime
     {
         public static void UpdateIdValues()
         {
+        }
+    }
+}
+
+namespace Android.Media
+{
+    public enum Stream
+    {
+        Notification = 5
+    }
+
+    public enum Tone
+    {
+        PropBeep = 24,
+        PropAck = 25,
+        PropNack = 26
+    }
+
+    public class ToneGenerator : Java.Lang.Object
+    {
+        public ToneGenerator(Stream streamType, int volume) { }
+
+        public bool StartTone(Tone toneType, int durationMs)
+        {
+            Android.Host.AndroidHost.Print($"tone {toneType} {durationMs}");
+            return true;
         }
     }
 }

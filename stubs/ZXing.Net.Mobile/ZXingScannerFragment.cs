@@ -17,7 +17,7 @@ namespace ZXing.Net.Mobile.Android
     public class ZXingScannerFragment : AndroidX.Fragment.App.Fragment
     {
         private const int DelayBetweenAnalyzingFrames = 150;
-        private const int DelayBetweenContinuousScans = 1000;
+        private const int DelayBetweenContinuousScans = 500;
         private CancellationTokenSource _scanning;
 
         public void StartScanning(Action<Result> scanResultHandler, MobileBarcodeScanningOptions options)
