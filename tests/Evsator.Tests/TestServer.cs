@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 namespace Evsator.Tests
 {
     /// <summary>
-    /// A small HTTP server on loopback: answers GETs from its files (404 for the rest) and records
+    /// A small HTTP server on loopback: answers from its files (500 under /error, 404 for the rest) and records
     /// what each request sent.
     /// </summary>
     internal sealed class TestServer : IDisposable
@@ -50,7 +50,7 @@ namespace Evsator.Tests
                 }
                 else
                 {
-                    context.Response.StatusCode = context.Request.HttpMethod == "POST" ? 200 : 404;
+                    context.Response.StatusCode = path.StartsWith("/error") ? 500 : 404;
                 }
                 context.Response.Close();
             }
