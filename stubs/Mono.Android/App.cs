@@ -14,8 +14,7 @@ namespace Android.App
     public enum Result
     {
         Canceled = 0,
-        Ok = -1,
-        FirstUser = 1
+        Ok = -1
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -127,9 +126,7 @@ namespace Android.App
     public class ActionBar
     {
         public ActionBarDisplayOptions DisplayOptions { get; set; }
-        public View CustomView { get; private set; }
-
-        public void SetCustomView(View view, LayoutParams layoutParams) => CustomView = view;
+        public void SetCustomView(View view, LayoutParams layoutParams) { }
 
         public class LayoutParams : ViewGroup.LayoutParams
         {
@@ -192,8 +189,6 @@ namespace Android.App
                 _dialog.Buttons.Add((text, -2, handler));
                 return this;
             }
-
-            public AlertDialog Create() => _dialog;
 
             public AlertDialog Show()
             {

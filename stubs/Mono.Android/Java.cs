@@ -34,8 +34,6 @@ namespace Java.IO
         public File(string path) => AbsolutePath = System.IO.Path.GetFullPath(path);
 
         public string AbsolutePath { get; }
-        public string Path => AbsolutePath;
-        public string Name => System.IO.Path.GetFileName(AbsolutePath);
 
         public bool Exists() => System.IO.File.Exists(AbsolutePath) || System.IO.Directory.Exists(AbsolutePath);
     }
@@ -50,8 +48,6 @@ namespace Java.Util
         private UUID(string value) => _value = value;
 
         public static UUID FromString(string value) => new UUID(Guid.Parse(value).ToString());
-
-        public static UUID RandomUUID() => new UUID(Guid.NewGuid().ToString());
 
         public override string ToString() => _value;
     }

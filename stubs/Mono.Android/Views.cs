@@ -20,11 +20,9 @@ namespace Android.Views
 
         public Context Context { get; }
         public int Id { get; set; }
-        internal Color Background;
-
         public View FindViewById(int id) => AndroidHost.Descendants(this).FirstOrDefault(v => v.Id == id);
         public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
-        public void SetBackgroundColor(Color color) => Background = color;
+        public void SetBackgroundColor(Color color) { }
     }
 
     public class ViewGroup : View
@@ -106,8 +104,7 @@ namespace Android.Widget
 
     public enum ToastLength
     {
-        Short = 0,
-        Long = 1
+        Short = 0
     }
 
     public class Toast : Java.Lang.Object

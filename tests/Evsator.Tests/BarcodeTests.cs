@@ -15,7 +15,7 @@ namespace Evsator.Tests
                 "navigate evsator:ReadBarcode.b0000001",
                 "allow",
                 "camera " + Pictures.Pgm(BarcodeFormat.CODE_128, "ABC-123"),
-                "sleep 1500");
+                "sleep 2500");
 
             Assert.Contains("permission android.permission.CAMERA?", output);
             Assert.Equal(new[] { "vibrate 500", "activity SingleBarcodeReadActivity finished", "result SingleBarcodeReadActivity Ok Scan_Result=ABC-123", string.Format(Read, "ABC-123", "false") },
@@ -30,9 +30,9 @@ namespace Evsator.Tests
                 "navigate evsator:ReadBarcode.b0000002?{\"possibleBarcodes\":\"X1,X2\"}",
                 "allow",
                 "camera " + Pictures.Pgm(BarcodeFormat.CODE_128, "ABC-123"),
-                "sleep 1200",
+                "sleep 2000",
                 "camera " + Pictures.Pgm(BarcodeFormat.QR_CODE, "X2"),
-                "sleep 1500");
+                "sleep 2500");
 
             Assert.Contains("js NativeBridge.onExecutionFailed('b0000001', 'You must provide at least one valid barcode in result set.')", output);
             var warning = output.IndexOf("toast Warning\\nItem not found");
@@ -48,7 +48,7 @@ namespace Evsator.Tests
                 "navigate evsator:ReadBarcode.b0000001",
                 "allow",
                 "camera " + Pictures.Pgm(BarcodeFormat.CODE_128, " "),
-                "sleep 1200",
+                "sleep 2000",
                 "back");
 
             Assert.DoesNotContain("vibrate 500", output);

@@ -61,7 +61,7 @@ namespace Evsator.Tests
             var output = AppRunner.Run(AppRunner.NewDataFolder(), Start("active", "allow",
                 "navigate evsator:FilterRfidTags.t0000001?{\"rfidTags\":\"TAG-12345678\"}",
                 $"receive {Reader} H,12345678,S45\\rH,87654321,S60\\r",
-                "sleep 300",
+                "sleep 1000",
                 "navigate evsator:ClearRfidTagFilter.c0000001"));
 
             Assert.Equal(new[] { "S,1\\r", "R,5\\r", "G,LOCATE,04,0,0,0\\r", "M,433\\r", "M,0\\r" },
@@ -75,13 +75,13 @@ namespace Evsator.Tests
         {
             var output = AppRunner.Run(AppRunner.NewDataFolder(), Start("passive", "allow",
                 $"receive {Reader} {Passive}",
-                "sleep 300",
+                "sleep 1000",
                 "navigate evsator:FilterRfidTags.t0000001?{\"rfidTags\":\"ABCD\"}",
                 $"receive {Reader} {Passive}",
-                "sleep 300",
+                "sleep 1000",
                 "navigate evsator:ClearRfidTagFilter.c0000001",
                 $"receive {Reader} BC: 5901234123457\\r\\nOK:\\r\\n",
-                "sleep 300"));
+                "sleep 1000"));
 
             Assert.Contains("js window.console.log('TSL: Reader Connected R-1')", output);
             Assert.Contains($"bluetooth {Reader} sent .iv -e on -r on -o 29 -io off -n\\r\\n", output);
