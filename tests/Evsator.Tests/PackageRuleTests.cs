@@ -27,16 +27,6 @@ namespace Evsator.Tests
             public void SetDeviceVersion(string version) => Device = version;
         }
 
-        private class Folder : IAppInfo, IAssetManager
-        {
-            public string ShellRoot => DataDirectory;
-            public string DataDirectory { get; } = Directory.CreateTempSubdirectory("evsator-rule-").FullName;
-            public string ApplicationDirectory => DataDirectory;
-            public string PackagePath => Path.Combine(DataDirectory, "evsator.jpac");
-            public string IndexPath => Path.Combine(DataDirectory, "index.html");
-            public string ReadAllText(string fileName) => fileName == "app-info-overrides.js" ? "#BASE_URL#|#AUTH_LOGIN_REDIRECT_URI#|#AUTH_LOGOUT_REDIRECT_URI#" : "bridge";
-        }
-
         [Theory]
         [InlineData("http://server", "true", true, "http://server/", true)]
         [InlineData("http://server/", "yes", true, "http://server/", false)]
@@ -74,7 +64,7 @@ namespace Evsator.Tests
         [Fact]
         public void ExtractorSkipsEntriesThatClimbOutAndRefusesWhatIsNotAZip()
         {
-            var folder = new Folder();
+            var folder = new AppFolder();
             var extractor = new PackageExtractor(new SystemInputOutput(), new SystemZipArchive());
             var destination = Path.Combine(folder.DataDirectory, "application");
             File.WriteAllBytes(folder.PackagePath, Packages.Zip(("css/site.css", "body{}"), ("../../escaped.txt", "x")));
@@ -102,7 +92,7 @@ namespace Evsator.Tests
         [Fact]
         public void InjectorWritesTheV2OverridesOrTheV1AppSettings()
         {
-            var folder = new Folder();
+            var folder = new AppFolder();
             var settings = new MemorySettings();
             settings.SetValue(SettingsKey.Url, "http://server/");
             settings.SetValue(SettingsKey.AuthRedirectUri, "evsator://callback");

@@ -45,6 +45,19 @@ namespace Evsator.Tests
             $"navigate evsator:Register.r0000001?{{\"url\":\"{server.Url.TrimEnd('/')}\",\"isV2Registration\":\"{(isV2 ? "true" : "false")}\"}}";
     }
 
+    /// <summary>
+    /// The app's folders in a temporary folder of their own, with the two assets the injector reads.
+    /// </summary>
+    internal class AppFolder : IAppInfo, IAssetManager
+    {
+        public string ShellRoot => DataDirectory;
+        public string DataDirectory { get; } = Directory.CreateTempSubdirectory("evsator-folder-").FullName;
+        public string ApplicationDirectory => DataDirectory;
+        public string PackagePath => Path.Combine(DataDirectory, "evsator.jpac");
+        public string IndexPath => Path.Combine(DataDirectory, "index.html");
+        public string ReadAllText(string fileName) => fileName == "app-info-overrides.js" ? "#BASE_URL#|#AUTH_LOGIN_REDIRECT_URI#|#AUTH_LOGOUT_REDIRECT_URI#" : "bridge";
+    }
+
     internal class MemorySettings : IInternalSettings
     {
         public readonly Dictionary<SettingsKey, object> Values = new Dictionary<SettingsKey, object>();

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using Evsator.Native;
 using Evsator.Native.Storage;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -9,15 +8,6 @@ namespace Evsator.Tests
 {
     public class StorageTests
     {
-        private class Folder : IAppInfo
-        {
-            public string ShellRoot => DataDirectory;
-            public string DataDirectory { get; } = Directory.CreateTempSubdirectory("evsator-storage-").FullName;
-            public string ApplicationDirectory => DataDirectory;
-            public string PackagePath => DataDirectory;
-            public string IndexPath => DataDirectory;
-        }
-
         [Fact]
         public void StorageCommandsKeepCollectionsAndSingleItems()
         {
@@ -50,7 +40,7 @@ namespace Evsator.Tests
         [Fact]
         public void ItemsWithAnIdReplaceTheirEarlierVersionAndTheOthersAreAdded()
         {
-            var storage = new LiteDbStorage(new Folder());
+            var storage = new LiteDbStorage(new AppFolder());
 
             storage.StoreInCollection("c", new object[] { JObject.Parse("{'id':1,'v':'a'}"), JObject.Parse("{'v':'b'}") });
             storage.StoreInCollection("c", new object[] { JObject.Parse("{'Id':1,'v':'c'}"), JObject.Parse("{'v':'b'}") });
