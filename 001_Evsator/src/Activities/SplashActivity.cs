@@ -28,7 +28,9 @@ namespace Evsator.Activities
             // exist when services are resolved.
             Start();
 
+#if DEBUG
             WebView.SetWebContentsDebuggingEnabled(true);
+#endif
 
             Finish();
            
@@ -41,7 +43,7 @@ namespace Evsator.Activities
             // Instantiating CP437 forces I18N.West to load, so it appears in the assembly list
             // scanned below.
             var codePage = new CP437();
-            // Exceptions are discarded, so the app continues to MainActivity even if setup fails.
+            // A setup failure is rethrown, so the app stops here instead of in MainActivity.
             try
             {
                 var containerBuilder = new ContainerBuilder();
@@ -57,6 +59,7 @@ namespace Evsator.Activities
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
