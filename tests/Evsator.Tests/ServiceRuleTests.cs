@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -23,9 +24,10 @@ namespace Evsator.Tests
         /// Stands in for every service the rules below talk to, counting the calls.
         /// </summary>
         private class Services : IRfidReaderConnectionService, ILocationService, IPermissionHandler, IBluetoothAdapter,
-            ITagReadMessage, IUserSettings, IConsoleLogger, IPassiveReader, IActiveReader, ITaskRunner
+            ITagReadMessage, IUserSettings, IConsoleLogger, IPassiveReader, IActiveReader, ITaskRunner, IBluetoothSocketService
         {
             public bool Granted, BluetoothOn = true;
+            public Stream Input = new MemoryStream();
             public readonly List<string> Calls = new List<string>();
             public readonly List<TagReadMessageData> Tags = new List<TagReadMessageData>();
             public readonly Dictionary<string, string> UserSettings = new Dictionary<string, string>();
@@ -59,6 +61,49 @@ namespace Evsator.Tests
             public void RunInBackground(Action<string> delegateMethod, string stringParam) => delegateMethod(stringParam);
             public void RunInBackground(Action<Stream> delegateMethod, Stream streamReaderParam) => delegateMethod(streamReaderParam);
             public Task GetTaskDelay(int milliseconds) => Task.CompletedTask;
+            public void CreateConnectedSocketToPairedDevice(string macAddress) { }
+            public void CloseConnectedSocket() { }
+            public Stream GetSocketOutputStream() => new MemoryStream();
+            public Stream GetSocketInputStream() => Input;
+        }
+
+        /// <summary>
+        /// Makes a new GPS manager each time, which, like the Java object it wraps, can't be used
+        /// once disposed; posted actions run at once.
+        /// </summary>
+        private class Gps : ILocationServicesFactory, IHandler, IResetEvent, ILocationMessage
+        {
+            public readonly List<string> Calls = new List<string>();
+            private int _managers;
+
+            private class Manager : ILocationManager
+            {
+                private readonly Gps _gps;
+                private readonly int _number;
+                private bool _disposed;
+
+                public Manager(Gps gps, int number) { _gps = gps; _number = number; }
+                private void Use() { if (_disposed) throw new ObjectDisposedException("LocationManager"); }
+                public Android.Locations.LocationProvider GetProvider(string provider) { Use(); return new Android.Locations.LocationProvider(); }
+                public bool IsProviderEnabled(string provider) { Use(); return true; }
+                public void RequestLocationUpdates(string provider, long minTime, float minDistance, Android.Locations.ILocationListener listener) { Use(); _gps.Calls.Add($"updates {_number}"); }
+                public void RemoveUpdates(Android.Locations.ILocationListener listener) { Use(); _gps.Calls.Add($"remove {_number}"); }
+                public void Dispose() => _disposed = true;
+            }
+
+            public ILocationManager CreateLocationManager() => new Manager(this, ++_managers);
+            public LocationListener CreateLocationListener() => new LocationListener();
+            public bool Post(Action action) { action(); return true; }
+            public void Initialize() { }
+            public void Continue() { }
+            public void Wait() { }
+            public double? Altitude { get; set; }
+            public double? Bearing { get; set; }
+            public double Error { get; set; }
+            public double Latitude { get; set; }
+            public double Longitude { get; set; }
+            public double? Speed { get; set; }
+            public void Send() { }
         }
 
         private class Page : WebActivity
@@ -91,8 +136,33 @@ namespace Evsator.Tests
 
             processor.ProcessMessage("H,123456");
             Assert.Empty(services.Tags);
-            processor.ProcessMessage("78,S45\r");
+            processor.ProcessMessage("78,S45\rM,1234");
             Assert.Single(services.Tags);
+            processor.ProcessMessage("5678,S50\r");
+            Assert.Equal(new[] { -45, -50 }, services.Tags.Select(t => (int)t.Rssi));
+        }
+
+        [Fact]
+        public void TheActiveReaderStopsListeningWhenTheReaderEndsTheStream()
+        {
+            var services = new Services { Input = new MemoryStream(Encoding.ASCII.GetBytes("H,12345678,S45\r")) };
+            var reader = new ActiveReader(services, services, new MessageProcessor(services), services);
+
+            Assert.True(Task.Run(() => reader.StartTagReads(new[] { "12345678" })).Wait(5000));
+            Assert.Single(services.Tags);
+        }
+
+        [Fact]
+        public void TheGpsConnectsAgainAfterADisconnect()
+        {
+            var gps = new Gps();
+            var service = new LocationService(gps, new Services(), gps, gps, gps);
+
+            service.Connect();
+            service.Disconnect();
+            service.Connect();
+
+            Assert.Equal("updates 1|remove 1|updates 2", string.Join("|", gps.Calls));
         }
 
         [Theory]

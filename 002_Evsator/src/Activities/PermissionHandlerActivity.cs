@@ -40,9 +40,13 @@ namespace Evsator.Activities {
         internal virtual void CheckPermissions() {
             // The requested permission arrives as the "PermissionType" string extra.
             PermissionType = PermissionIntent.GetStringExtra("PermissionType");
-            // A permission already granted makes no request, and the screen stays open.
+            // A permission already granted makes no request; it is reported granted at once.
             if(_contextWrapper.CheckSelfPermission(PermissionType) != Android.Content.PM.Permission.Granted) {
                 RequestPermissions();
+            }
+            else {
+                SetResult(true);
+                Finish();
             }
         }
 

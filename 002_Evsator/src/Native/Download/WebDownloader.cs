@@ -49,6 +49,9 @@ namespace Evsator.Native.Download
             // is used exactly as given.
             var fileName = $"{Guid.NewGuid()}.{extension}";
             var filePath = Path.Combine(downloadDirectory, fileName);
+            // The extension must be a key in the map, such as "pdf"; it is looked up before the
+            // download, so an unknown one throws before any file is saved.
+            var mimeType = _extensionMap[extension];
 
             using (var httpClient = new HttpClient())
             {
@@ -77,9 +80,7 @@ namespace Evsator.Native.Download
             }
 
             var intent = new Intent(Intent.ActionView);
-            // The extension must be a key in the map, such as "pdf", or the lookup throws after
-            // the file has already been saved.
-            intent.SetDataAndType(Android.Net.Uri.FromFile(file), _extensionMap[extension]);
+            intent.SetDataAndType(Android.Net.Uri.FromFile(file), mimeType);
             AppInfo.CurrentActivity.StartActivity(intent);
         }
 

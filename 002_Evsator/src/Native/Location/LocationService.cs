@@ -23,8 +23,8 @@ namespace Evsator.Native.Location
 
         internal ILocationManager LocationManager
         {
-            // The manager and listener are created on first use. Disconnect sets the listener to
-            // null, so the next access creates a new one.
+            // The manager and listener are created on first use. Disconnect sets both to null, so
+            // the next access creates new ones.
             get => _locationManager ?? (_locationManager = _locationServicesFactory.CreateLocationManager());
             set => _locationManager = value;
         }
@@ -110,10 +110,10 @@ namespace Evsator.Native.Location
 
         public void Disconnect()
         {
-            // Updates are removed before the manager is disposed. The manager field still refers
-            // to the disposed wrapper afterwards.
+            // Updates are removed before the manager is disposed.
             Disable();
             LocationManager.Dispose();
+            LocationManager = null;
             if (LocationListener != null)
             {
                 LocationListener.LocationChanged -= OnLocationChanged;

@@ -132,13 +132,14 @@ namespace Evsator.Native.Rfid.RFCode
         private void GetBytesFromInputStream(byte[] buffer, int bytesRead, Stream inputStream)
         {
             // Fills the buffer in chunks until it is full or Read returns 0, which means the end
-            // of the stream.
+            // of the stream and ends listening.
             while (buffer.Length - bytesRead > 0)
             {
                 var result = inputStream.Read(buffer, bytesRead, buffer.Length - bytesRead);
 
                 if (result == 0)
                 {
+                    ShouldListenForMessages = false;
                     break;
                 }
 

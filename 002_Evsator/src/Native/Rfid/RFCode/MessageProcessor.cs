@@ -41,7 +41,9 @@ namespace Evsator.Native.Rfid.RFCode
             // Each filter is reduced to its first 8-digit run, for example "TAG-12345678" becomes
             // "12345678". A filter with no such run gives an empty value.
             RfidTagFilters = new string[rfidTagFilters.Length];
-            TagPatterns = new string[rfidTagFilters.Length];
+            // The patterns are built aside and swapped in whole, so a read loop never sees a
+            // half-filled array.
+            var tagPatterns = new string[rfidTagFilters.Length];
 
             for (var i = 0; i < rfidTagFilters.Length; i++)
             {
@@ -53,8 +55,10 @@ namespace Evsator.Native.Rfid.RFCode
                 // 1 is the tag and group 2 is the signal strength.
                 var pattern = $@"(?<=(?:H|M),)({match}),S(\d{{1,3}})\r";
 
-                TagPatterns[i] = pattern;
+                tagPatterns[i] = pattern;
             }
+
+            TagPatterns = tagPatterns;
         }
 
         public void ProcessMessage(string messageData)
@@ -71,9 +75,9 @@ namespace Evsator.Native.Rfid.RFCode
                 ExtractTagMessage(tagPattern);
             }
 
-            // The buffer is cleared after every scan, so a line split across two scans, once the
-            // 15-character minimum is reached, is lost.
-            _messageData.Clear();
+            // Complete lines are dropped after the scan; the text after the last one is kept, so a
+            // line split across two scans is read whole.
+            _messageData.Remove(0, _messageData.ToString().LastIndexOf('\r') + 1);
 
             // Nothing is sent when no filter matched.
             if (_tagMessageCache.Count <= 0)
