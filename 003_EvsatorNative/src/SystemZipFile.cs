@@ -18,7 +18,7 @@ namespace Evsator.Native
         public void Write(IZipEntry zipEntry, string destination)
         {
             var buffer = new byte[4096];
-            var entryStream = _zipFile.GetInputStream(zipEntry.Index);
+            using (var entryStream = _zipFile.GetInputStream(zipEntry.Index))
             using (var fileStream = File.Create(destination))
             {
                 StreamUtils.Copy(entryStream, fileStream, buffer);

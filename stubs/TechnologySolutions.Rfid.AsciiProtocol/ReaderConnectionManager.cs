@@ -147,15 +147,4 @@ namespace TechnologySolutions.Rfid.AsciiProtocol.Extensions
             }
         }
     }
-
-    public static class AsciiCommanderExtensions
-    {
-        /// <summary>
-        /// Runs a command with its own responder taking the reply.
-        /// </summary>
-        public static void ExecuteCommand(this IAsciiSerialTransportConsumer commander, IAsciiCommand command)
-        {
-            ((AsciiCommander)commander).ExecuteCommand(command, command.Responder);
-        }
-    }
 }

@@ -58,7 +58,7 @@ namespace Evsator.Tests
                 var upload = server.Requests.Find(r => r.Path == "/upload");
                 Assert.Equal("t1", upload.Headers["X-Token"]);
                 Assert.Equal("application/json", upload.Headers["Content-Type"]);
-                Assert.Contains($"'fileBytes':'{Convert.ToBase64String(File.ReadAllBytes(Path.Combine(data, "external", "images", id)))}'", upload.Body);
+                Assert.Contains($"{{'fileName':'{id}','fileBytes':'{Convert.ToBase64String(File.ReadAllBytes(Path.Combine(data, "external", "images", id)))}'", upload.Body);
             }
         }
 

@@ -89,6 +89,7 @@ namespace Evsator.Tests
 
             var index = $"load file://{Application(data, "index.html")}";
             Assert.Contains(index, output);
+            Assert.Contains("js NativeBridge.onExecutionSuccess('l0000001', true);", output);
             Assert.Equal(new[] { "load https://example.com/next", index, "activity ApplicationActivity finished" }, output.GetRange(output.Count - 3, 3));
         }
 

@@ -224,5 +224,15 @@ namespace Evsator.Tests
             Assert.Equal(connected, connection.ConnectedReaderType);
             Assert.Equal(calls, string.Join("|", services.Calls));
         }
+
+        [Fact]
+        public void WithoutAnActiveReaderClosingDisconnectsThePassiveOne()
+        {
+            var services = new Services();
+
+            new RfidReaderConnectionService(new MemorySettings(), services, services, services, services).CloseReaderConnection();
+
+            Assert.Equal("log Closing reader connection...|disconnect", string.Join("|", services.Calls));
+        }
     }
 }

@@ -13,7 +13,7 @@ namespace Evsator.Native.Packaging
 
         public void Execute()
         {
-            _packageLoader.Load();
+            State = _packageLoader.Load();
         }
     }
 }

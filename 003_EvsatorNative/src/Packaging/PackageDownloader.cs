@@ -45,16 +45,17 @@ namespace Evsator.Native.Packaging
         {
             try
             {
-                _isSuccess = false;
+                // Success is set before the download starts, so a completion that runs at once
+                // keeps its own result.
+                _isSuccess = true;
 
                 _resetEvent.Initialize();
 
                 _webClient.DownloadFileAsync(new Uri(url), _appInfo.PackagePath);
-
-                _isSuccess = true;
             }
             catch
             {
+                _isSuccess = false;
                 _resetEvent.Continue();
             }
 

@@ -30,7 +30,7 @@ namespace Evsator.Native.Rfid
         }
 
         /// <summary>
-        /// Leaves the active reader null; CloseReaderConnection then calls Disconnect on null.
+        /// Leaves the active reader null; CloseReaderConnection then disconnects the passive one only.
         /// </summary>
         public RfidReaderConnectionService(IInternalSettings settings, IUserSettings userSettings, IConsoleLogger consoleLogger, IPassiveReader passiveReader, ITaskRunner taskRunner)
         {
@@ -63,7 +63,7 @@ namespace Evsator.Native.Rfid
            _consoleLogger.Log("Closing reader connection...");
 
             _passiveReader.Disconnect();
-            _activeReader.Disconnect();
+            _activeReader?.Disconnect();
 
             // Cleared last so the commands treat the reader as gone only after both readers are
             // disconnected.

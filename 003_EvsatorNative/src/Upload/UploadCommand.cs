@@ -80,7 +80,7 @@ namespace Evsator.Native.Upload
         private string SerializeNewAttachment(string path)
         {
             var attachment = new NewAttachment();
-            attachment.FileName = path;
+            attachment.FileName = Path.GetFileName(path);
             attachment.FileBytes = File.ReadAllBytes(path);
             string attachmentDescription = _jsonSerializer.Serialize(attachment);
             return attachmentDescription;

@@ -36,6 +36,7 @@ namespace Evsator.Native.Rfid.TechnologySolutions
         private INamedReader _connectedReader;
         private IEnumerable<INamedReader> _pairedBluetoothDevices;
         private IList<INamedReader> _deviceConnectList;
+        private int _disconnectCount;
         internal IReaderBarcodeCommand BarcodeCommand;
         internal IReaderInventoryCommand InventoryCommand;
 
@@ -90,6 +91,9 @@ namespace Evsator.Native.Rfid.TechnologySolutions
 
         public void Disconnect()
         {
+            // A retry waiting for its delay sees the count change and gives up.
+            _disconnectCount++;
+
             // The transport is cleared before disconnecting so no command is sent on a closed
             // link.
             _commandExecuter.Transport = null;
@@ -112,7 +116,8 @@ namespace Evsator.Native.Rfid.TechnologySolutions
 
             if (_configuredReaderName != null)
             {
-                // If no paired device has this name, null is passed to the connect call.
+                // If no paired device has this name, null is passed to the connect call, which fails
+                // and is logged.
                 _configuredReader = _pairedBluetoothDevices.FirstOrDefault(reader => reader.DisplayName == _configuredReaderName);
                 await ConnectToReaderAsync(_configuredReader);
             }
@@ -151,7 +156,7 @@ namespace Evsator.Native.Rfid.TechnologySolutions
             catch (Exception ex)
             {
                 // Failures are only logged; retries come from the Disconnected event.
-                _consoleLogger.Log($"Unable to connect to {reader.DisplayName}: {ex}");
+                _consoleLogger.Log($"Unable to connect to {reader?.DisplayName}: {ex}");
             }
         }
 
@@ -191,8 +196,14 @@ namespace Evsator.Native.Rfid.TechnologySolutions
         /// </summary>
         private async void RetryReaderConnection(INamedReader disconnectedReader)
         {
-            // Waits 10000 ms, about 10 seconds, before any reconnect.
+            // Waits 10000 ms, about 10 seconds, before any reconnect; a Disconnect meanwhile
+            // cancels it.
+            var disconnectCount = _disconnectCount;
             await _taskRunner.GetTaskDelay(10000);
+            if (disconnectCount != _disconnectCount)
+            {
+                return;
+            }
 
             // A configured reader takes priority, then the last connected one, then a fresh
             // search.
@@ -249,7 +260,7 @@ namespace Evsator.Native.Rfid.TechnologySolutions
                     TakeNoAction = true
                 };
 
-                _commandExecuter.ExecuteCommand(readRssiCommand);
+                _commandExecuter.ExecuteCommand(readRssiCommand, readRssiCommand.Responder);
                 return;
             }
             catch
