@@ -143,12 +143,13 @@ namespace Evsator.Tests
         }
 
         [Fact]
-        public void TheActiveReaderStopsListeningWhenTheReaderEndsTheStream()
+        public async Task TheActiveReaderStopsListeningWhenTheReaderEndsTheStream()
         {
             var services = new Services { Input = new MemoryStream(Encoding.ASCII.GetBytes("H,12345678,S45\r")) };
             var reader = new ActiveReader(services, services, new MessageProcessor(services), services);
 
-            Assert.True(Task.Run(() => reader.StartTagReads(new[] { "12345678" })).Wait(5000));
+            var reads = Task.Run(() => reader.StartTagReads(new[] { "12345678" }));
+            Assert.Same(reads, await Task.WhenAny(reads, Task.Delay(5000)));
             Assert.Single(services.Tags);
         }
 
