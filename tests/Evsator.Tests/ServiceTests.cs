@@ -77,6 +77,7 @@ namespace Evsator.Tests
                 $"receive {Reader} {Passive}",
                 "sleep 1000",
                 "navigate evsator:FilterRfidTags.t0000001?{\"rfidTags\":\"ABCD\"}",
+                "sleep 300",
                 $"receive {Reader} {Passive}",
                 "sleep 1000",
                 "navigate evsator:ClearRfidTagFilter.c0000001",
