@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Evsator.Tests
@@ -17,10 +18,7 @@ namespace Evsator.Tests
                 answer,
                 "sleep 300"
             };
-            var all = new string[start.Length + lines.Length];
-            start.CopyTo(all, 0);
-            lines.CopyTo(all, start.Length);
-            return all;
+            return start.Concat(lines).ToArray();
         }
 
         [Fact]
