@@ -12,7 +12,7 @@ namespace Evsator
 	[Component(typeof(IAppInfo))]
 	public class AppInfo : IAppInfo
 	{
-		private static string shellRoot;
+		private static string _shellRoot;
 		private static string _dataDirectory;
 		private static string _applicationDirectory;
 		private static string _packagePath;
@@ -38,12 +38,12 @@ namespace Evsator
 			{
 				// An empty result is not cached, so the lookup repeats on the next read until it
 				// returns a non-empty path.
-				if (string.IsNullOrEmpty(shellRoot))
+				if (string.IsNullOrEmpty(_shellRoot))
 				{
-					shellRoot = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+					_shellRoot = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
 				}
 
-				return shellRoot;
+				return _shellRoot;
 			}
 		}
 

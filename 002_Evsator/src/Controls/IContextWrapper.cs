@@ -11,7 +11,7 @@ namespace Evsator.Controls
     public interface IContextWrapper
     {
         Context GetApplicationContext();
-        String GetExternalFilesDir(string permission);
+        String GetExternalFilesDir(string type);
         Permission CheckSelfPermission(string permission);
         /// <summary>
         /// The permission screen reads false after a denial as grounds to show its Settings dialog.

@@ -7,7 +7,7 @@ namespace Evsator.Native.Packaging
     public class DownloadPackageCommand : INativeCommand
     {
         private readonly IInternalSettings _settings;
-        private readonly IPackageDownloader _packagePackageDownloader;
+        private readonly IPackageDownloader _packageDownloader;
         private readonly IPackageExtractor _packageExtractor;
         private readonly IPackageLoader _packageLoader;
         private readonly IFileSystem _fileSystem;
@@ -17,12 +17,12 @@ namespace Evsator.Native.Packaging
 
         public object State { get; private set; }
 
-        public DownloadPackageCommand(IInternalSettings settings, IPackageDownloader packagePackageDownloader, 
+        public DownloadPackageCommand(IInternalSettings settings, IPackageDownloader packageDownloader, 
             IPackageExtractor packageExtractor, IPackageLoader packageLoader, IFileSystem fileSystem, 
             INativeBridgeFileInjector fileInjector, IAppInfo appInfo, IVersionManager versionManager)
         {
             _settings = settings;
-            _packagePackageDownloader = packagePackageDownloader;
+            _packageDownloader = packageDownloader;
             _packageExtractor = packageExtractor;
             _packageLoader = packageLoader;
             _fileSystem = fileSystem;
@@ -51,7 +51,7 @@ namespace Evsator.Native.Packaging
                                  ? "api/v1/version/package"
                                  : "mobile/evsator.jpac");
 
-            if (!_packagePackageDownloader.Download(packageUrl))
+            if (!_packageDownloader.Download(packageUrl))
             {
                 return;
             }

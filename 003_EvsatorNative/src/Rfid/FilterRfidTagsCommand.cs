@@ -8,15 +8,15 @@ namespace Evsator.Native.Rfid
     public class FilterRfidTagsCommand : INativeCommand
     {
         private readonly IRfidReaderConnectionService _rfidReaderConnectionService;
-        private readonly IActiveReader _active;
+        private readonly IActiveReader _activeReader;
         private readonly IPassiveReader _passiveReader;
         private readonly CommandParameters _parameters;
 
 
-        public FilterRfidTagsCommand(IRfidReaderConnectionService rfidReaderConnectionService, IActiveReader active, IPassiveReader passiveReader, CommandParameters parameters)
+        public FilterRfidTagsCommand(IRfidReaderConnectionService rfidReaderConnectionService, IActiveReader activeReader, IPassiveReader passiveReader, CommandParameters parameters)
         {
             _rfidReaderConnectionService = rfidReaderConnectionService;
-            _active = active;
+            _activeReader = activeReader;
             _passiveReader = passiveReader;
             _parameters = parameters;
         }
@@ -65,7 +65,7 @@ namespace Evsator.Native.Rfid
             else
             {
                 // Active readers take the filter by starting reads with these tags.
-                _active.StartTagReads(rfidTags);
+                _activeReader.StartTagReads(rfidTags);
             }
 
             State = true;

@@ -26,11 +26,11 @@ namespace Evsator.Native.Storage
         public void Execute()
         {
             var collectionName = _parameters.GetRequiredParameter("collectionName", CommandName);
-            var serializedNativeCommand = _parameters.GetRequiredParameter("data", CommandName);
+            var dataToStore = _parameters.GetRequiredParameter("data", CommandName);
             // The id comes from its own parameter, not from the JSON, so the two can differ.
             var id = _parameters.GetRequiredIntegerParameter("id", CommandName);
             
-            var deserializedObject = new JsonSerializer().Deserialize<object>(serializedNativeCommand);
+            var deserializedObject = new JsonSerializer().Deserialize<object>(dataToStore);
 
             _storage.StoreSingle(collectionName, id, deserializedObject);
         }
