@@ -11,79 +11,79 @@ namespace Evsator
 		
 		public int FontAwesomeWarning {
 			get {
-				return 2131492899;
+				return Resource.String.fontawesome_warning;
 			}
 		}
 		
 		public int FontAwesomeAngleLeft {
 			get {
-				return 2131492897;
+				return Resource.String.fontawesome_angle_left;
 			}
 		}
 		
 		public int ActionBarBack {
 			get {
-				return 2131230761;
+				return Resource.Id.ActionBarBack;
 			}
 		}
 		
 		public int CustomToastLayout {
 			get {
-				return 2131230816;
+				return Resource.Id.CustomToastLayout;
 			}
 		}
 		
 		public int IconContainer {
 			get {
-				return 2131230852;
+				return Resource.Id.IconContainer;
 			}
 		}
 		
 		public int TextToShow {
 			get {
-				return 2131230955;
+				return Resource.Id.TextToShow;
 			}
 		}
 		
 		public int FrameLayout {
 			get {
-				return 2131230845;
+				return Resource.Id.FrameLayout;
 			}
 		}
 		
 		public int FragmentContainer {
 			get {
-				return 2131230843;
+				return Resource.Id.FragmentContainer;
 			}
 		}
 		
 		public int BarcodeRead {
 			get {
-				return 2131427357;
+				return Resource.Layout.barcode_read;
 			}
 		}
 		
 		public int ActionBar {
 			get {
-				return 2131427356;
+				return Resource.Layout.action_bar;
 			}
 		}
 		
 		public int CustomToast {
 			get {
-				return 2131427362;
+				return Resource.Layout.custom_toast;
 			}
 		}
 		
 		public int Web {
 			get {
-				return 2131427407;
+				return Resource.Layout.web;
 			}
 		}
 		
 		public int Splash {
 			get {
-				return 2131427403;
+				return Resource.Layout.activity_splash;
 			}
 		}
 	}

@@ -1,5 +1,5 @@
 // Stand-in for Android.App (Mono.Android): activities run by the host's activity manager, the
-// application context, alert dialogs and the action bar.
+// application context, alert dialogs, the action bar and the framework's dialog theme id.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -195,6 +195,17 @@ namespace Android.App
                 _dialog.Show();
                 return _dialog;
             }
+        }
+    }
+}
+
+namespace Android
+{
+    public static class Resource
+    {
+        public static class Style
+        {
+            public const int ThemeMaterialLightDialogAlert = 16974394;
         }
     }
 }

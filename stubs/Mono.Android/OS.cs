@@ -60,7 +60,9 @@ namespace Android.OS
 
     public static class Environment
     {
-        public static string ExternalStorageState => "mounted";
+        public const string MediaMounted = "mounted";
+
+        public static string ExternalStorageState => MediaMounted;
     }
 }
 

@@ -1,4 +1,5 @@
 using Android.App;
+using Android.Content;
 using Android.OS;
 
 namespace Evsator.Activities {
@@ -9,7 +10,7 @@ namespace Evsator.Activities {
     {
         private readonly Vibrator vibrator;
 
-        public AndroidVibratorService() : this((Vibrator) Application.Context.GetSystemService("vibrator")) {
+        public AndroidVibratorService() : this((Vibrator) Application.Context.GetSystemService(Context.VibratorService)) {
         }
 
         public AndroidVibratorService( Vibrator vibrator) {

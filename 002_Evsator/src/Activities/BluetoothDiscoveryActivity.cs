@@ -18,7 +18,6 @@ namespace Evsator.Activities
     {
         readonly IBluetoothAdapter _bluetoothAdapter;
         readonly IAlertDialogWrapper _alertDialogWrapper;
-        const int ThemeMaterialLightDialogAlert = 16974394;
 
         internal virtual IList<AndroidBluetoothDeviceWrapper> PairedDevices { get; set; }
 
@@ -53,7 +52,7 @@ namespace Evsator.Activities
             // With no paired devices, the pairing instructions dialog is shown instead.
             if (PairedDevices.Count > 0)
             {
-                _alertDialogWrapper.CreateAlertDialogBuilder(this, ThemeMaterialLightDialogAlert);
+                _alertDialogWrapper.CreateAlertDialogBuilder(this, Android.Resource.Style.ThemeMaterialLightDialogAlert);
                 _alertDialogWrapper.SetTitle("Select Paired Device");
 
                 IList<string> deviceNames = PairedDevices.Select(device => device.Name).ToList();
@@ -63,7 +62,7 @@ namespace Evsator.Activities
                 return;
             }
 
-            _alertDialogWrapper.CreateAlertDialogBuilder(this, ThemeMaterialLightDialogAlert);
+            _alertDialogWrapper.CreateAlertDialogBuilder(this, Android.Resource.Style.ThemeMaterialLightDialogAlert);
             _alertDialogWrapper.SetTitle("No Paired Devices");
             _alertDialogWrapper.SetMessage("To use this feature, go to Settings > Bluetooth to pair the tag reader.");
             _alertDialogWrapper.SetNegativeButton("Cancel", OnCancel);

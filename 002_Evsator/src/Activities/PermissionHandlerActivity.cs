@@ -16,7 +16,6 @@ namespace Evsator.Activities {
     {
         private readonly IContextWrapper _contextWrapper;
         internal String PermissionType;
-        private const int ThemeId = 16974394;
 
         public PermissionHandlerActivity() : this(new Evsator.Controls.ContextWrapper()) {
         }
@@ -87,7 +86,7 @@ namespace Evsator.Activities {
         }
 
         internal virtual void ShowPermissionEducation() {
-            using(var dialog = new AlertDialog.Builder(CurrentActivity, ThemeId)) {
+            using(var dialog = new AlertDialog.Builder(CurrentActivity, Android.Resource.Style.ThemeMaterialLightDialogAlert)) {
                 dialog.SetTitle("Permission Required");
                 dialog.SetCancelable(false);
                 dialog.SetMessage("To use this feature, go to Settings > Apps > Evsator > Permissions to enable required permissions.");

@@ -69,9 +69,9 @@ namespace Evsator.Native
             // the handler is attached.
             _currentActivity.ActivityResultComplete += OnPermissionCheckComplete;
 
-            // Request code 2 identifies this request. The third argument suppresses the education
-            // step in the permission activity.
-            _permissionHandler.StartPermissionHandlerActivity(FineLocationPermission, 2, true);
+            // The fine location request code identifies this request. The third argument suppresses
+            // the education step in the permission activity.
+            _permissionHandler.StartPermissionHandlerActivity(FineLocationPermission, (int)PermissionRequestCode.REQUEST_ACCESS_FINE_LOCATION, true);
         }
 
         private void ConnectServices()

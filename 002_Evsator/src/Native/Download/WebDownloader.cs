@@ -23,7 +23,7 @@ namespace Evsator.Native.Download
         public void Download(string url, string extension, Dictionary<string, string> headers)
         {
             // A value other than "mounted" means external storage cannot be written.
-            if (Android.OS.Environment.ExternalStorageState != "mounted")
+            if (Android.OS.Environment.ExternalStorageState != Android.OS.Environment.MediaMounted)
             {
                 throw new NativeException("Device does not support downloading");
             }

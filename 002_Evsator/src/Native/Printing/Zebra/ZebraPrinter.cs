@@ -42,7 +42,7 @@ namespace Evsator.Native.Printing.Zebra
 
             cancellationToken.Register(() => { promise.TrySetCanceled(); });
 
-            var macAddress = _userSettings.GetValue("printerMacAddress");
+            var macAddress = _userSettings.GetValue(PrinterSettingKeys.Address);
 
             // With no printer configured, the task faults at once and no connection is attempted.
             if (string.IsNullOrEmpty(macAddress))
