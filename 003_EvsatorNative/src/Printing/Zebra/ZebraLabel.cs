@@ -103,7 +103,7 @@ namespace Evsator.Native.Printing.Zebra
                     return 31;
                 case LabelFontSize.Fourteen:
                 case LabelFontSize.Sixteen:
-                    return LINESPACE;
+                    return 20;
                 case LabelFontSize.Eighteen:
                     return 15;
                 default:
