@@ -21,7 +21,7 @@ namespace Evsator.Activities {
         {
             // Below Android O only the millisecond overload exists; from O onward a one-shot
             // VibrationEffect is used.
-            if((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.O) {
+            if(Build.VERSION.SdkInt < BuildVersionCodes.O) {
                 vibrator.Vibrate(milliseconds);
             }
             else {

@@ -82,8 +82,7 @@ namespace Evsator.Native.Upload
             var attachment = new NewAttachment();
             attachment.FileName = Path.GetFileName(path);
             attachment.FileBytes = File.ReadAllBytes(path);
-            string attachmentDescription = _jsonSerializer.Serialize(attachment);
-            return attachmentDescription;
+            return _jsonSerializer.Serialize(attachment);
         }
     }
 }

@@ -55,9 +55,9 @@ namespace Evsator.Native.Location
             // Accuracy is sent as Error. A fix without accuracy reports 0, while missing speed,
             // altitude or bearing are sent as null.
             _locationMessage.Error = e.HasAccuracy ? e.Accuracy : 0;
-            _locationMessage.Speed = e.HasSpeed ? e.Speed : (double?)null;
-            _locationMessage.Altitude = e.HasAltitude ? e.Altitude : (double?)null;
-            _locationMessage.Bearing = e.HasBearing ? e.Bearing : (double?)null;
+            _locationMessage.Speed = e.HasSpeed ? e.Speed : null;
+            _locationMessage.Altitude = e.HasAltitude ? e.Altitude : null;
+            _locationMessage.Bearing = e.HasBearing ? e.Bearing : null;
             _locationMessage.Send();
         }
 

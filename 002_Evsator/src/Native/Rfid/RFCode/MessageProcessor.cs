@@ -53,9 +53,7 @@ namespace Evsator.Native.Rfid.RFCode
 
                 // The pattern matches "<tag>,S<1-3 digits>\r" when it follows "H," or "M,". Group
                 // 1 is the tag and group 2 is the signal strength.
-                var pattern = $@"(?<=(?:H|M),)({match}),S(\d{{1,3}})\r";
-
-                tagPatterns[i] = pattern;
+                tagPatterns[i] = $@"(?<=(?:H|M),)({match}),S(\d{{1,3}})\r";
             }
 
             TagPatterns = tagPatterns;
@@ -91,7 +89,7 @@ namespace Evsator.Native.Rfid.RFCode
 
         private void ExtractTagMessage(string tagPattern)
         {
-            var matches = Regex.Matches($"{_messageData}", tagPattern);
+            var matches = Regex.Matches(_messageData.ToString(), tagPattern);
 
             foreach (Match match in matches)
             {
