@@ -49,8 +49,9 @@ namespace Evsator.Tests
 
             var sent = "bluetooth AC:3F:A4:00:00:01 sent ^XA^POI^MMT^LS0^PW830^FT50,90^AC,34^FH\\^FDCrate 17^FS^BY4,6^B7N,4,0,,,N^FT50,200^FDC17^FS^PQ1,0,0,Y^XZ";
             Assert.Contains("js NativeBridge.onExecutionFailed('p0000001', 'Printer has not been configured')", output);
-            Assert.Equal(new[] { sent, sent, "bluetooth AC:3F:A4:00:00:01 closed" }, output.GetRange(output.IndexOf(sent), 3));
-            Assert.True(output.IndexOf("js NativeBridge.onExecutionSuccess('p0000002', true);") > output.IndexOf(sent) + 2);
+            // The print writes from its background task, so the next command's lines may come between its own.
+            Assert.Equal(new[] { sent, sent, "bluetooth AC:3F:A4:00:00:01 closed" }, output.FindAll(line => line.StartsWith("bluetooth AC:3F:A4:00:00:01 ")));
+            Assert.True(output.IndexOf("js NativeBridge.onExecutionSuccess('p0000002', true);") > output.IndexOf("bluetooth AC:3F:A4:00:00:01 closed"));
             Assert.Contains("js NativeBridge.onExecutionFailed('p0000003', 'Unable to connect to printer')", output);
         }
 
